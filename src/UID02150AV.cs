@@ -275,11 +275,11 @@ namespace Ixlelin.UserPanel
 				{
 					objAXform = new WebDateBox();
 				}
-				else if(objVContext.getValue("CDF_CODE") == "L")
+				else if(objVContext.getValue("CDF_TP_CODE") == "L")
 				{
 					objAXform = new WebCheckBox();
 				}
-				else if(objVContext.getValue("CDF_CODE") == "N")
+				else if(objVContext.getValue("CDF_TP_CODE") == "N")
 				{
 					objAXform = new WebFloatBox();
 				}
