@@ -7,6 +7,7 @@ using System.Web;
 using System.Web.UI;
 using Dot.StreamObject;
 using Ixlelin.Framework.Business;
+using Mono.Data.Sqlite;
 
 namespace Ixlelin.Framework.UI
 {
@@ -436,7 +437,10 @@ namespace Ixlelin.Framework.UI
             {
                 foreach (KeyValuePair<string, string> objPair in objPanel.Value.Items)
                 {
-                    ZZGeneral.Rows(Trans, "INSERT OR REPLACE INTO ZZPANEL (LIVE_BLOCK, PANEL_CODE, KEY_CODE, KEY_VALUE) VALUES (@p0, @p1, @p2, @p3)", ZZLiveBlock, objPanel.Key, objPair.Key, objPair.Value);
+                    using (SqliteCommand objCommand = Trans.CreateCommand("INSERT OR REPLACE INTO ZZPANEL (LIVE_BLOCK, PANEL_CODE, KEY_CODE, KEY_VALUE) VALUES (@p0, @p1, @p2, @p3)", ZZLiveBlock, objPanel.Key, objPair.Key, objPair.Value))
+                    {
+                        objCommand.ExecuteNonQuery();
+                    }
                 }
             }
             StringBuilder wStatus = new StringBuilder();
