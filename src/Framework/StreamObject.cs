@@ -126,10 +126,8 @@ namespace Dot.StreamObject
             }
             return string.Join(" AND ", wTerms);
         }
-        private List<EntityObject> Read(Type objType, string cSql, List<object> wValues, EntityObject objTarget)
+        private List<EntityObject> Read(Type objType, Dictionary<string, PropertyInfo> wColumns, string cSql, List<object> wValues, EntityObject objTarget)
         {
-            string cTable;
-            Dictionary<string, PropertyInfo> wColumns = Mapping(objType, out cTable);
             List<EntityObject> wEntitys = new List<EntityObject>();
             using (SqliteCommand objCommand = CreateCommand(cSql, wValues.ToArray()))
             using (SqliteDataReader objReader = objCommand.ExecuteReader())
@@ -154,12 +152,12 @@ namespace Dot.StreamObject
         private List<EntityObject> Retrieve(CriteriaRetrieve objCriteria)
         {
             string cTable;
-            Mapping(objCriteria.EntityType, out cTable);
+            Dictionary<string, PropertyInfo> wColumns = Mapping(objCriteria.EntityType, out cTable);
             List<object> wValues = new List<object>();
             string cWhere = objCriteria.NewCondition().ToSql(wValues);
             string cSql = "SELECT * FROM " + Quote(cTable) + (cWhere == "" ? "" : " WHERE " + cWhere) + objCriteria.OrderText
                 + (objCriteria.Top > 0 ? " LIMIT " + objCriteria.Top : "");
-            return Read(objCriteria.EntityType, cSql, wValues, null);
+            return Read(objCriteria.EntityType, wColumns, cSql, wValues, null);
         }
         public List<T> RetrieveEntitys<T>(CriteriaRetrieve objCriteria) where T : EntityObject
         {
@@ -183,7 +181,7 @@ namespace Dot.StreamObject
             Dictionary<string, PropertyInfo> wColumns = Mapping(objEntity.GetType(), out cTable);
             List<object> wValues = new List<object>();
             string cSql = "SELECT * FROM " + Quote(cTable) + " WHERE " + KeyWhere(objEntity, cTable, wColumns, wValues);
-            Read(objEntity.GetType(), cSql, wValues, objEntity);
+            Read(objEntity.GetType(), wColumns, cSql, wValues, objEntity);
         }
         /// <summary>
         /// INSERT when the entity is not Verified, else UPDATE by key. An unset date is stored as NULL.
