@@ -73,7 +73,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_DATA"] = _UID02150AV.ZZLookup;
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "LOC_CODE";
                     _UID02150AV.ZZPanels["UID02150A", "lookup"] = _UID02150AV.ZZLookup;
-                    _UID02150AV.ZZPanels["UID02150A", "column"] = _UID02150AV.ZZLookup;
+                    _UID02150AV.ZZPanels["UID02150A", "column"] = "LOC_CODE";
                 }
             }
             else if (cDefined_Code == "PICKUP")
@@ -241,8 +241,8 @@ namespace Ixlelin.UserPanel
 
             catch (LogisticException exp1)
             {
-                // Only LogisticException is added to the view's Exceptions, so the user sees it;
-                // any other exception is only traced and rolled back.
+                // A LogisticException is added to the view's Exceptions as it is; any other
+                // exception is added as a SystemError below, so the user sees either.
                 _UID02150AV.Exceptions.Add(exp1);
                 ZZTrace.Error(ZFILE_NAME, exp1);
                 // A failed rollback is traced and swallowed so that the finally block still closes
@@ -255,8 +255,9 @@ namespace Ixlelin.UserPanel
 
             catch (System.Exception exp1)
             {
+                _UID02150AV.Exceptions.Add(new LogisticException("UID02150A", "SystemError", exp1.Message));
                 ZZTrace.Error(ZFILE_NAME, exp1);
-                try { Trans.RollBack(); } catch (System.Exception) { }
+                try { Trans.RollBack(); } catch (System.Exception exp2) { ZZTrace.Error(ZFILE_NAME, exp2); }
             }
 
             finally {

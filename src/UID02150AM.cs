@@ -146,9 +146,8 @@ namespace Ixlelin.UserPanel
             // Data 영역 생성.
             QueryRows objQueryRows = new QueryRows(this.Trans);
             objQueryRows.CommandText = objZZQLite.SQLStatement;
-            // The reader is capped at 10 here, separate from the Restrict value set on the
-            // statement.
-            objQueryRows.Top = 10;
+            // The reader reads as many rows as the statement's Restrict: the page and one more.
+            objQueryRows.Top = objZZSQLStatement.Restrict;
             objQueryRows.Open();
             
             // wxf 생성.

@@ -126,6 +126,11 @@ public class UID02150ATests
         Assert.Contains("LOC_CODE DataExist A1", Save("ADDNEW", "A1", "Other"));
         Assert.Equal("North", Rows("SELECT LOC_NAME01 FROM LOCATBM")[0]["LOC_NAME01"]);
         Assert.Single(Rows("SELECT * FROM LOCATBM"));
+        Rows("CREATE TRIGGER CLOSED BEFORE INSERT ON LOCATBM BEGIN SELECT RAISE(ABORT, 'locations are closed'); END");
+        string wHtml = Save("ADDNEW", "B2", "South");
+        Assert.Contains("UID02150A SystemError", wHtml);
+        Assert.Contains("locations are closed", wHtml);
+        Assert.Single(Rows("SELECT * FROM LOCATBM"));
     }
 
     [Fact]
@@ -203,6 +208,10 @@ public class UID02150ATests
         Assert.Equal("B2", Code(wHtml));
         Assert.Equal("sou", Field(wHtml, "Txt_Quick_Data"));
         Assert.Equal("LOCATBM.LOC_NAME01", Field(wHtml, "Txt_Quick_Field"));
+        Post("ZZEventArgs=RETRIEVE;LOOKUP&Txt_Quick_Data=B");
+        wHtml = Post("ZZEventArgs=RETRIEVE;ACTIVETAB");
+        Assert.Equal("LOC_CODE", Field(wHtml, "Txt_Quick_Field"));
+        Assert.DoesNotContain("<td>A1</td>", wHtml);
     }
 
     [Fact]
@@ -279,6 +288,7 @@ public class UID02150ATests
         Add("A1", "North");
         Add("B2", "South");
         Add("C3", "Southwest");
+        for (int i = 10; i < 20; i++) { Add("L" + i, "Place " + i); }
         StreamContext objTrans = new StreamContext("IXLELIN");
         UID02150AM objLogic = new UID02150AM();
         objLogic.Trans = objTrans;
@@ -291,6 +301,9 @@ public class UID02150ATests
         objArgs.Data["T2"] = "LOCATBM.LOC_CODE";
         objArgs.Data["V2"] = "C";
         Wxf objWxf = objLogic.Search(objArgs, new UID02150AE()).Wxf;
+        XEventArgs objPage = new XEventArgs();
+        objPage.Top = 11;
+        Assert.Equal(12, objLogic.Search(objPage, new UID02150AE()).Wxf.Rows.Count);
         objTrans.Close();
         Assert.Single(objWxf.Rows);
         Assert.Equal("Southwest", objWxf.Rows[0]["LOC_NAME01"]);
