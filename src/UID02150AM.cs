@@ -390,6 +390,7 @@ namespace Ixlelin.UserPanel
                 _Entity.USECURITY_CODE4= objEntity.ZSECURITY_CODE4;
                 _Entity.USECURITY_CODE5= objEntity.ZSECURITY_CODE5;
                 _Entity.USECURITY_CODE6= objEntity.ZSECURITY_CODE6;
+                _Entity.USECURITY_RIGHT= objEntity.ZSECURITY_RIGHT;
                 _Entity.DATA_STATUS_CODE = "Verified";
                 
             }
@@ -463,6 +464,7 @@ namespace Ixlelin.UserPanel
             _Entity.USECURITY_CODE4= objEntity.ZSECURITY_CODE4;
             _Entity.USECURITY_CODE5= objEntity.ZSECURITY_CODE5;
             _Entity.USECURITY_CODE6= objEntity.ZSECURITY_CODE6;
+            _Entity.USECURITY_RIGHT= objEntity.ZSECURITY_RIGHT;
             // The key and name are set last, right before saving.
             objEntity.LOC_CODE = _Entity.LOC_CODE ;
 objEntity.LOC_NAME01 = _Entity.LOC_NAME01 ;
@@ -532,6 +534,7 @@ Trans.SaveChanges(cEntity);
                 _Entity.USECURITY_CODE4= cEntity.ZSECURITY_CODE4;
                 _Entity.USECURITY_CODE5= cEntity.ZSECURITY_CODE5;
                 _Entity.USECURITY_CODE6= cEntity.ZSECURITY_CODE6;
+                _Entity.USECURITY_RIGHT= cEntity.ZSECURITY_RIGHT;
                 
                     _Entity.DATA_STATUS_CODE = "Verified";
                 }

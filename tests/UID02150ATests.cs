@@ -101,7 +101,7 @@ public class UID02150ATests
     public void NewFillsTheDefaultsAndSaveStoresTheLocation()
     {
         Rows("INSERT INTO ZZDEFAULT VALUES ('UID02150A', 'LOC_NAME01', 'Main store')");
-        Rows("UPDATE ZZDATAAUTH SET SECURITY_CODE1 = 'S1'");
+        Rows("UPDATE ZZDATAAUTH SET SECURITY_CODE1 = 'S1', SECURITY_RIGHT = 40");
         string wHtml = Post("ZZEventArgs=DEFAULT&ZZEventStatus=ADDNEW");
         Assert.Equal("Main store", Field(wHtml, "Txt_LOCATBM_LOC_NAME01"));
         Assert.Contains("name=\"Txt_LOCATBM_LOC_CODE\" value=\"\" type=\"text\" maxlength=\"8\">", wHtml);
@@ -110,10 +110,11 @@ public class UID02150ATests
         Assert.Equal("North", objRow["LOC_NAME01"]);
         Assert.Equal("ADMIN", objRow["ZADD_USER"]);
         Assert.Equal("S1", objRow["ZSECURITY_CODE1"]);
-        Assert.Equal("50", objRow["ZSECURITY_RIGHT"]);
+        Assert.Equal("40", objRow["ZSECURITY_RIGHT"]);
         Assert.NotEqual("", objRow["ZADD_DATE"]);
         Assert.Equal("A1", Code(wHtml));
         Assert.Contains("<span id=\"Txt_LOCATBM_UZADD_USER\">ADMIN</span>", wHtml);
+        Assert.Contains("<span id=\"Txt_LOCATBM_USECURITY_RIGHT\">40</span>", wHtml);
         Assert.Contains("<td>A1</td><td>North</td>", wHtml);
     }
 
@@ -136,7 +137,7 @@ public class UID02150ATests
     [Fact]
     public void EditThenSaveChangesTheName()
     {
-        Add("A1", "North");
+        Add("A1", "North", 20);
         string wHtml = Post("ZZEventArgs=RETRIEVE;&ZZEventStatus=UPDATE&Txt_LOCATBM_LOC_CODE=A1");
         Assert.Contains("name=\"Txt_LOCATBM_LOC_NAME01\" value=\"North\" type=\"text\" maxlength=\"30\">", wHtml);
         wHtml = Save("UPDATE", "A1", "North%20gate");
@@ -145,6 +146,7 @@ public class UID02150ATests
         Assert.Equal("ADMIN", objRow["ZCHG_USER"]);
         Assert.NotEqual("", objRow["ZCHG_DATE"]);
         Assert.Equal("North gate", Field(wHtml, "Txt_LOCATBM_LOC_NAME01"));
+        Assert.Contains("<span id=\"Txt_LOCATBM_USECURITY_RIGHT\">20</span>", wHtml);
     }
 
     [Fact]
@@ -253,7 +255,9 @@ public class UID02150ATests
         Assert.Contains("LOC_CODE DataNotFd", Post("ZZEventArgs=DELETE&Txt_LOCATBM_LOC_CODE=H9"));
         Add("A1", "North", 0);
         Add("B2", "South", 30);
-        Assert.Equal("B2", Code(Post("ZZEventArgs=RETRIEVE;LAST")));
+        string wHtml = Post("ZZEventArgs=RETRIEVE;LAST");
+        Assert.Equal("B2", Code(wHtml));
+        Assert.Contains("<span id=\"Txt_LOCATBM_USECURITY_RIGHT\">30</span>", wHtml);
         Rows("DELETE FROM ZZDATAAUTH");
         Assert.Equal("A1", Code(Post("ZZEventArgs=RETRIEVE;LAST")));
     }
