@@ -153,9 +153,8 @@ namespace Ixlelin.UserPanel
             // wxf 생성.
             Wxf objWxf = new Wxf();
             objWxf.XDeclareStart();
-            foreach (AttributeMapping oParameter in objZZQLite.AttributeMappings)
+            foreach (AttributeMapping cParameter in objZZQLite.AttributeMappings)
             {
-                AttributeMapping cParameter = (AttributeMapping)oParameter;
                 objWxf.XDeclare(cParameter);
             }
             objWxf.XDeclareFinal();
@@ -169,9 +168,8 @@ namespace Ixlelin.UserPanel
                 wPK_DATA = "";
                 objWxf.AddNew();
                 int nIndex = 0;
-                foreach (AttributeMapping oParameter in objZZQLite.AttributeMappings)
+                foreach (AttributeMapping cParameter in objZZQLite.AttributeMappings)
                 {
-                    AttributeMapping cParameter = (AttributeMapping)oParameter;
                     // Values are read by position, so AttributeMappings must list columns in the
                     // same order as the query's select list.
                     Object wValue = objQueryRows[nIndex];
@@ -217,7 +215,6 @@ namespace Ixlelin.UserPanel
                 return _Entity;
             }
             // Criteria 생성
-            List<UID02150AE> objEntityContainer = new List<UID02150AE>() ;
             CriteriaRetrieve objRetrieveEntity = new CriteriaRetrieve(typeof(LOCATBMEntity));
             objRetrieveEntity.Top = objEventArgs.Top;
             objCondition = objRetrieveEntity.NewCondition();
@@ -291,7 +288,7 @@ namespace Ixlelin.UserPanel
 
                     for (int i = 0; i < wLOOKUP_COLUMN_NAMES.Length;i++)
                     {
-                        String wLOOKUP_COLUMN_NAME1 = (string)wLOOKUP_COLUMN_NAMES[i];
+                        String wLOOKUP_COLUMN_NAME1 = wLOOKUP_COLUMN_NAMES[i];
                        // When the request carries more than one data item, each lookup column gets
                        // its own sub-condition. Otherwise the expressions are added straight to
                        // the main condition.
