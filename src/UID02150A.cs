@@ -38,7 +38,7 @@ namespace Ixlelin.UserPanel
         /// </summary>
         public override void OnRetrieve(string cDefined_Code)
         {
-            string zTemp = "";
+            string zLOOKUP_COLUMNS = "";
             _XEventArgs.UDEF_CODE = cDefined_Code;
             UID02150AE _Entity = _UID02150AV.Entity;
             if (cDefined_Code == "LOOKUP")
@@ -59,11 +59,11 @@ namespace Ixlelin.UserPanel
                         // Any-column lookup passes a ';'-prefixed list of qualified columns,
                         // ";LOCATBM.LOC_CODE;LOCATBM.LOC_NAME01", and stores the marker rather
                         // than that list, so restoring the tab rebuilds it.
-                        zTemp = "";
-                        zTemp += ";LOCATBM.LOC_CODE";
-                        zTemp += ";LOCATBM.LOC_NAME01";
+                        zLOOKUP_COLUMNS = "";
+                        zLOOKUP_COLUMNS += ";LOCATBM.LOC_CODE";
+                        zLOOKUP_COLUMNS += ";LOCATBM.LOC_NAME01";
                         _XEventArgs.Data["LOOKUP_DATA"] = _UID02150AV.ZZLookup;
-                        _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = zTemp;
+                        _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = zLOOKUP_COLUMNS;
                         _UID02150AV.ZZPanels["UID02150A", "lookup"] = _UID02150AV.ZZLookup;
                         _UID02150AV.ZZPanels["UID02150A", "column"] = "ZZLOOKUP_ANY_COLUMN";
                     }
@@ -273,7 +273,6 @@ namespace Ixlelin.UserPanel
             // the logon id are read from it.
             _UID02150AV.OnInit(objHttpContext);
 
-            DbName = _UID02150AV.DbName;
             DbName = _UID02150AV.DbName;
 
             ZZEventArgs = _UID02150AV.ZZEventArgs;
