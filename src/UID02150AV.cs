@@ -375,7 +375,6 @@ namespace Ixlelin.UserPanel
 			// XUID_CODE always shows this screen's own code.
 			objLOCATBM_XUID_CODE.Caption = _Captions.Caption(UID_CODE,"lbl_XUID_CODE");objLOCATBM_XUID_CODE.Text = "UID02150A";
 			oXForm.AuthObject(objLOCATBM_XUID_CODE);
-			_Captions.Caption(UID_CODE,"lbl_XUID_CODE");
 			// Dependencies are attached after every control is added, so they can refer to any of
 			// them.
 			objXDepend.Process();
